@@ -1,0 +1,119 @@
+using UnityEngine;
+
+/// <summary>
+/// A spreading puddle of sauce; the sauce string picks the effect: "huile" slides, "soja" slows,
+/// "piquante" burns.
+/// </summary>
+public class Huile : MonoBehaviour
+{
+    public string sauce;
+    private float sojaTempsDeRalentissement = 2.0f;
+    private float sojaFacteurRalentissement = 0.5f;
+    private float saucePiquanteTempsDeBrulure = 2.0f;
+    private float saucePiquanteFacteurDacceleration = 2.0f;
+    private PlayerMouvement[] joueurScripts;
+    public GameObject[] joueurObjects;
+    private float initSpeed;
+    private Vector3 huileVector;
+    public float delayBeforeDestroy = 5f;
+    private float timer;
+
+    void Start()
+    {
+        joueurScripts = FindObjectsOfType<PlayerMouvement>();
+        if (joueurScripts.Length > 0)
+        {
+            // Every player is assumed to share the first player's speed, which is restored on
+            // exit.
+            initSpeed = joueurScripts[0].speed;
+        }
+    }
+
+    void Update()
+    {
+        Spread();
+
+        // Counts frames, not seconds, so the lifetime is delayBeforeDestroy seconds only at 60
+        // frames a second, e.g. 5 gives 300 frames.
+        timer++;
+
+        if (timer >= delayBeforeDestroy * 60)
+        {
+            Destroy(gameObject);
+        }
+    }
+
+    void Spread()
+    {
+        // Grows 0.1 per frame on x and z until the scale passes 5.
+        if (transform.localScale.x <= 5f)
+        {
+            transform.localScale += new Vector3(0.1f, 0, 0.1f);
+        }
+    }
+
+    void OnTriggerEnter(Collider collision)
+    {
+        PlayerMouvement movePlayerScript = null;
+        // get the right script
+        if (collision.tag == "Player")
+        {
+            movePlayerScript = collision.gameObject.GetComponent<PlayerMouvement>();
+        }
+
+        switch (sauce)
+        {
+            case "huile":
+                if (movePlayerScript != null)
+                    movePlayerScript.isSliding = true;
+                else if (collision.tag == "Ennemy")
+                {
+                }
+                break;
+            case "soja":
+                if (movePlayerScript != null)
+                    movePlayerScript.speed = movePlayerScript.speed / 2.2f;
+                else if (collision.tag == "Ennemy")
+                {
+                    collision.gameObject.GetComponent<Ennemi>().provoquerDash(sojaFacteurRalentissement, sojaTempsDeRalentissement);
+                }
+                break;
+            case "piquante":
+                if (movePlayerScript != null)
+                {
+                }
+                else if (collision.tag == "Ennemy")
+                {
+                    collision.gameObject.GetComponent<Ennemi>().sEnflammer(saucePiquanteFacteurDacceleration, saucePiquanteTempsDeBrulure);
+                }
+                Debug.Log("Je brule");
+                break;
+        }
+    }
+
+    void OnTriggerExit(Collider collision)
+    {
+        PlayerMouvement movePlayerScript = null;
+        // get the right script
+        if (collision.tag == "Player")
+        {
+            movePlayerScript = collision.gameObject.GetComponent<PlayerMouvement>();
+        }
+
+        switch (sauce)
+        {
+            case "huile":
+                if (movePlayerScript != null)
+                {
+                    // Speed is reset too even though oil never changed it.
+                    movePlayerScript.speed = initSpeed;
+                    movePlayerScript.isSliding = false;
+                }
+                break;
+            case "soja":
+                if(movePlayerScript != null)
+                    movePlayerScript.speed = initSpeed;
+                break;
+        }
+    }
+}
