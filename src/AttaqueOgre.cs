@@ -112,7 +112,7 @@ public class AttaqueOgre : MonoBehaviour {
 
         if (!GameController.Instance.OgreIsPlayer)
         {
-            if (fourchetteScript.ForkState == EForkState.EngarderLaFourchette)
+            if (fourchetteScript.ForkState == Fourchette.Etat.WaitForAttac)
             {
 
                 if (!fourchetteScript.NeedSeasonning)
@@ -203,7 +203,7 @@ public class AttaqueOgre : MonoBehaviour {
             fourchetteScript.MoveFork2(pos);
 
 
-            if (fourchetteScript.ForkState == EForkState.EngarderLaFourchette)
+            if (fourchetteScript.ForkState == Fourchette.Etat.WaitForAttac)
             {
                 // Attaque normal
                 if (InputController.OgreKeyboardForkAttack()) // touche pour attaquer Z

@@ -1,13 +1,5 @@
 using UnityEngine;
 
-public enum possibleComportement
-{
-    VaToutDroitContreMur,
-    SuiviAleatoire,
-    SuiviDuHeros,
-};
-
-
 public class Ennemi : MonoBehaviour
 {
 
@@ -114,7 +106,7 @@ public class Ennemi : MonoBehaviour
     void QueFaisJe()
     {
 
-        if (comportementIA == possibleComportement.VaToutDroitContreMur)
+        if (comportementIA == possibleComportement.Rectiligne)
         {
             DeplacementRectiligne();
         }
