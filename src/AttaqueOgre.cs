@@ -152,43 +152,6 @@ public class AttaqueOgre : MonoBehaviour {
                     }
                 }
             }
-
-            // Salt and fire effects expire after their cooldown, which undoes the speed change
-            // applied to the enemies.
-            if (isSalt)
-            {
-                saltCooldown += Time.deltaTime;
-                if(saltCooldown > coefCooldownMaxSalt)
-                {
-                    resetSpeedSalt();
-                    saltCooldown = 0;
-                    isSalt = false;
-                }
-            }
-
-            if (isFire)
-            {
-                fireCooldown += Time.deltaTime;
-                if (fireCooldown > coefCooldownMaxFire)
-                {
-                    resetSpeedFire();
-                    fireCooldown = 0;
-                    isFire = false;
-                }
-            }
-
-            if (isPepper)
-            {
-                // Called every frame while the pepper effect lasts, about 0.5 seconds by default.
-                GameController.Instance.FadePoivre();
-                pepperCooldown += Time.deltaTime;
-                if (pepperCooldown > coefCooldownMaxPepper)
-                {
-                    pepperCooldown = 0;
-                    isPepper = false;
-                }
-            }
-
         }
         else
         {
@@ -228,18 +191,53 @@ public class AttaqueOgre : MonoBehaviour {
 
             }
 
-            // Player-controlled table hits are locked out for 3 seconds; the AI branch never
-            // clears this flag, so an AI table hit can be used only once.
-            if (didTapeTable)
-            {
-                tapperTableCooldown += Time.deltaTime;
-                if(tapperTableCooldown > 3)
-                {
-                    tapperTableCooldown = 0;
-                    didTapeTable = false;
-                }
-            }
+        }
 
+        // Salt and fire effects expire after their cooldown, which undoes the speed change
+        // applied to the enemies.
+        if (isSalt)
+        {
+            saltCooldown += Time.deltaTime;
+            if(saltCooldown > coefCooldownMaxSalt)
+            {
+                resetSpeedSalt();
+                saltCooldown = 0;
+                isSalt = false;
+            }
+        }
+
+        if (isFire)
+        {
+            fireCooldown += Time.deltaTime;
+            if (fireCooldown > coefCooldownMaxFire)
+            {
+                resetSpeedFire();
+                fireCooldown = 0;
+                isFire = false;
+            }
+        }
+
+        if (isPepper)
+        {
+            // Called every frame while the pepper effect lasts, about 0.5 seconds by default.
+            GameController.Instance.FadePoivre();
+            pepperCooldown += Time.deltaTime;
+            if (pepperCooldown > coefCooldownMaxPepper)
+            {
+                pepperCooldown = 0;
+                isPepper = false;
+            }
+        }
+
+        // Table hits are locked out for 3 seconds, whoever runs the ogre.
+        if (didTapeTable)
+        {
+            tapperTableCooldown += Time.deltaTime;
+            if(tapperTableCooldown > 3)
+            {
+                tapperTableCooldown = 0;
+                didTapeTable = false;
+            }
         }
     }
 

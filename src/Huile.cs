@@ -66,14 +66,14 @@ public class Huile : MonoBehaviour
             case "huile":
                 if (movePlayerScript != null)
                     movePlayerScript.isSliding = true;
-                else if (collision.tag == "Ennemy")
+                else if (collision.tag == "Ennemi")
                 {
                 }
                 break;
             case "soja":
                 if (movePlayerScript != null)
                     movePlayerScript.speed = movePlayerScript.speed / 2.2f;
-                else if (collision.tag == "Ennemy")
+                else if (collision.tag == "Ennemi")
                 {
                     collision.gameObject.GetComponent<Ennemi>().provoquerDash(sojaFacteurRalentissement, sojaTempsDeRalentissement);
                 }
@@ -82,7 +82,7 @@ public class Huile : MonoBehaviour
                 if (movePlayerScript != null)
                 {
                 }
-                else if (collision.tag == "Ennemy")
+                else if (collision.tag == "Ennemi")
                 {
                     collision.gameObject.GetComponent<Ennemi>().sEnflammer(saucePiquanteFacteurDacceleration, saucePiquanteTempsDeBrulure);
                 }
