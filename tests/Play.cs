@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -9,7 +11,7 @@ static class Play
 {
     /// <summary>
     /// Clicks a menu button, moves the sticks of the given gamepads until they join, and runs
-    /// frames until the first level is on.
+    /// frames until the first level is on and the worms' first dash is over.
     /// </summary>
     public static void Level(string button, params int[] pads)
     {
@@ -24,6 +26,19 @@ static class Play
         {
             Host.SetAxis("HorizontalJ" + pad, 0);
         }
+        Game.Wait(0.1f);
+    }
+
+    /// <summary>
+    /// Runs frames until the condition holds, for at most that long; says whether it holds.
+    /// </summary>
+    public static bool Until(Func<bool> condition, float seconds)
+    {
+        for (int i = 0; i < seconds * 60 && !condition(); i++)
+        {
+            Host.Frame(1 / 60f);
+        }
+        return condition();
     }
 
     public static void Tap(string button)
@@ -32,6 +47,18 @@ static class Play
         Host.Frame(1 / 60f);
         Host.Release(button);
     }
+
+    /// <summary>
+    /// What Debug.Log writes from now on.
+    /// </summary>
+    public static StringWriter Log()
+    {
+        var log = new StringWriter();
+        Console.SetOut(log);
+        return log;
+    }
+
+    public static T[] Active<T>() where T : Component => UnityEngine.Object.FindObjectsOfType<T>();
 
     public static object Get(object target, string field) =>
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
