@@ -91,7 +91,7 @@ namespace UnityEngine
                 return c;
             }
             components.Add(c);
-            if (!Host.building && activeInHierarchy && !root.prefab)
+            if (!Host.building && !root.prefab)
             {
                 Host.Enable(this, false);
             }

@@ -49,7 +49,7 @@ namespace UnityEngine
         static float Wrap(float angle)
         {
             angle %= 360;
-            if (angle < 0)
+            if (angle <= 0)
             {
                 angle += 360;
             }
