@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -6,6 +7,8 @@ using Xunit;
 public class GameControllerTests
 {
     static GameObject Child(string field) => (GameObject)Play.Get(GameController.Instance, field);
+
+    static List<GameObject> Candles() => (List<GameObject>)Play.Get(Play.Active<CandleTimer>().Single(), "candleStates");
 
     // Job 1; the key stays held, so the fade asked for on every frame is refused while one runs.
     [Fact]
@@ -89,7 +92,7 @@ public class GameControllerTests
     public void CandlesBurnThenTheClocheComesDownAndTheNextLevelLoads()
     {
         Play.Level("OnePlayerAndOgre", 1);
-        var candles = (System.Collections.Generic.List<GameObject>)Play.Get(Play.Active<CandleTimer>().Single(), "candleStates");
+        var candles = Candles();
         var cloche = Play.Active<Cloche>().Single();
         Game.Wait(1.5f);
         Assert.False(cloche.gameObject.activeSelf);
@@ -102,7 +105,7 @@ public class GameControllerTests
         Assert.True(cloche.gameObject.activeSelf);
         Assert.True(Play.Until(() => GameController.Instance.FadeScreen.gameObject.activeSelf, 2));
         Assert.True(Play.Until(() => SceneManager.GetActiveScene().name == "Lvl2", 3));
-        Assert.True(((System.Collections.Generic.List<GameObject>)Play.Get(Play.Active<CandleTimer>().Single(), "candleStates"))[0].activeSelf);
+        Assert.True(Candles()[0].activeSelf);
         Assert.False(GameController.Instance.FadeScreen.gameObject.activeSelf);
     }
 
