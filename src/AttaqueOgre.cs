@@ -18,6 +18,8 @@ public class AttaqueOgre : MonoBehaviour {
     public float coefCooldownMaxPepper = 0.5f;
     private float pepperCooldown;
     private bool isPepper = false;
+    private GameObject[] ennemisSales;
+    private GameObject[] ennemisChauffes;
 
 
 
@@ -410,11 +412,10 @@ public class AttaqueOgre : MonoBehaviour {
         else
         {
            
-            GameObject[] ennemis = GameObject.FindGameObjectsWithTag("Ennemi");
-            foreach (GameObject ennemi in ennemis)
+            ennemisChauffes = GameObject.FindGameObjectsWithTag("Ennemi");
+            foreach (GameObject ennemi in ennemisChauffes)
             {
-                // Fire adds a flat amount and resetSpeedFire subtracts it. Enemies spawned in
-                // between lose speed they never gained.
+                // Fire adds a flat amount and resetSpeedFire subtracts it from the same enemies.
                 ennemi.GetComponentInChildren<Ennemi>().vitesse += coefSpeedFire;
             }
             isFire = true;
@@ -424,10 +425,10 @@ public class AttaqueOgre : MonoBehaviour {
 
     private void resetSpeedFire()
     {
-        GameObject[] ennemis = GameObject.FindGameObjectsWithTag("Ennemi");
-        foreach (GameObject ennemi in ennemis)
+        foreach (GameObject ennemi in ennemisChauffes)
         {
-            ennemi.GetComponentInChildren<Ennemi>().vitesse -= coefSpeedFire;
+            if (ennemi != null)
+                ennemi.GetComponentInChildren<Ennemi>().vitesse -= coefSpeedFire;
         }
     }
 
@@ -439,11 +440,11 @@ public class AttaqueOgre : MonoBehaviour {
         }
         else
         {
-            GameObject[] ennemis = GameObject.FindGameObjectsWithTag("Ennemi");
-            foreach (GameObject ennemi in ennemis)
+            ennemisSales = GameObject.FindGameObjectsWithTag("Ennemi");
+            foreach (GameObject ennemi in ennemisSales)
             {
-                // Salt multiplies and resetSpeedSalt divides by the same factor, e.g. speed 1
-                // becomes 2 and then 1 again, for enemies present both times.
+                // Salt multiplies and resetSpeedSalt divides the same enemies by the same factor,
+                // e.g. speed 1 becomes 2 and then 1 again.
                 ennemi.GetComponentInChildren<Ennemi>().vitesse *= coefSpeedSalt;
             }
             isSalt = true;
@@ -454,10 +455,10 @@ public class AttaqueOgre : MonoBehaviour {
 
     private void resetSpeedSalt()
     {
-        GameObject[] ennemis = GameObject.FindGameObjectsWithTag("Ennemi");
-        foreach (GameObject ennemi in ennemis)
+        foreach (GameObject ennemi in ennemisSales)
         {
-            ennemi.GetComponentInChildren<Ennemi>().vitesse /= coefSpeedSalt;
+            if (ennemi != null)
+                ennemi.GetComponentInChildren<Ennemi>().vitesse /= coefSpeedSalt;
         }
     }
 

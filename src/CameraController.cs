@@ -64,10 +64,10 @@ public class CameraController : MonoBehaviour
 
     void OnEnable()
     {
-        // Euler X is stored as rotationY and Y as rotationX, matching how they are written back as
-        // (-rotationY, rotationX, 0).
+        // Euler X is stored negated as rotationY and Y as rotationX, matching how they are written
+        // back as (-rotationY, rotationX, 0).
         rotationX = transform.localEulerAngles.y;
-        rotationY = transform.localEulerAngles.x;
+        rotationY = -transform.localEulerAngles.x;
     }
     void Awake()
     {
@@ -214,6 +214,7 @@ public class CameraController : MonoBehaviour
         _autoRotationSize = range;
         _autoRotateDirection = Mathf.Sign(direction);
         _startRotationY = rotationY;
+        _autoRotationStep = 0;
         _endOfAutoRotateAction = EndOfRotCallback;
         _UIendOfAutoRotateAction = UIEndOfRotCallback;
         _autoRotationTimer = duration;
@@ -244,12 +245,13 @@ public class CameraController : MonoBehaviour
         {
             if(_autoRotationTimer > 0)
             {
-                _autoRotationTimer -= Time.deltaTime;
                 // The remaining angle drops by the previous frame's step, then the step is
                 // recomputed so the rest still finishes when the timer reaches zero. For example,
-                // 90 degrees remaining with 1 s left at 0.02 s per frame gives 1.8 degrees.
+                // 90 degrees remaining with 1 s left at 0.02 s per frame gives 1.8 degrees; a frame
+                // longer than the time left takes the whole rest.
                 _autoRotationSize -= _autoRotationStep;
-                _autoRotationStep = (_autoRotationSize / _autoRotationTimer) * Time.deltaTime;
+                _autoRotationStep = (_autoRotationSize / _autoRotationTimer) * Mathf.Min(Time.deltaTime, _autoRotationTimer);
+                _autoRotationTimer -= Time.deltaTime;
                 rotationX = rotationX + _autoRotationStep * _autoRotateDirection;
 
                 // Moves pitch toward zero from whichever side it started on, but the clamp below

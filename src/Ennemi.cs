@@ -20,7 +20,7 @@ public class Ennemi : MonoBehaviour
             Ennemi ennemi = col.gameObject.GetComponent<Ennemi>();
             if (ennemi != null)
             {
-                if (ennemi.dureeFlamme != 0)
+                if (ennemi.dureeFlamme != 0 && dureeFlamme == 0)
                 {
                     sEnflammer(2.5f, ennemi.dureeFlamme);
                 }
@@ -260,7 +260,7 @@ public class Ennemi : MonoBehaviour
         // goal, the normalised vector is zero and it stays still.
         Vector3 deplacement = vectDir.normalized * vitesse;
 
-        transform.Translate(deplacement * Time.deltaTime);
+        transform.position += deplacement * Time.deltaTime;
     }
 
     void RechercheBut()

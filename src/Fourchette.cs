@@ -236,6 +236,7 @@ public class Fourchette : MonoBehaviour
                 break;
             case Etat.LiftFork:
                 target.SetActive(false);
+                StopAllCoroutines();
                 etatEnum = Etat.LiftingFork;
                 break;
             case Etat.LiftingFork:
@@ -306,6 +307,7 @@ public class Fourchette : MonoBehaviour
                 break;
             case Etat.LiftFork:
                 target.SetActive(false);
+                StopAllCoroutines();
                 etatEnum = Etat.LiftingFork;
                 break;
             case Etat.LiftingFork:
@@ -329,7 +331,10 @@ public class Fourchette : MonoBehaviour
                         etatEnum = Etat.Attac;
                     }
                     else
+                    {
                         etatEnum = Etat.WaitForAttac;
+                        attackTypeChosen = AttackType.None;
+                    }
                 }
                 break;
         }
@@ -379,6 +384,7 @@ public class Fourchette : MonoBehaviour
                 break;
             case Etat.LiftFork:
                 target.SetActive(false);
+                StopAllCoroutines();
                 etatEnum = Etat.LiftingFork;
                 break;
             case Etat.LiftingFork:
@@ -444,6 +450,7 @@ public class Fourchette : MonoBehaviour
                 break;
             case Etat.LiftFork:
                 target.SetActive(false);
+                StopAllCoroutines();
                 etatEnum = Etat.LiftingFork;
                 break;
             case Etat.LiftingFork:
@@ -510,7 +517,7 @@ public class Fourchette : MonoBehaviour
     }
 
     /// <summary>
-    /// Sets ForkFalling after the given delay.
+    /// Sets ForkFalling after the given delay, unless the fork has begun to lift: LiftFork stops it.
     /// </summary>
     IEnumerator FourchetteAttaque(float timeBeforeFallDown)
     {

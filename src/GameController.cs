@@ -151,12 +151,11 @@ public class GameController : MonoBehaviour
         worm.transform.SetParent(playerParent.transform);
 
         var pMvmt = worm.GetComponent<PlayerMouvement>();
-        // Life bar picked by (id - 1) modulo the worm count, e.g. controller 3 with 2 worms takes
-        // bar 0; two ids can share one bar.
-        pMvmt.Init(id, lifeBars[(id - 1) % _nbWorms].lifes);
+        // Life bar picked by the worm's rank, e.g. controllers 1 and 3 take bars 0 and 1.
+        pMvmt.Init(id, lifeBars[Players.Count].lifes);
 
 
-        lifeBars[(id - 1) % _nbWorms].lifeBarObj.SetActive(true);
+        lifeBars[Players.Count].lifeBarObj.SetActive(true);
         Players.Add(pMvmt);
     }
 

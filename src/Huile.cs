@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 /// <summary>
 /// A spreading puddle of sauce; the sauce string picks the effect: "huile" slides, "soja" slows,
@@ -17,6 +18,7 @@ public class Huile : MonoBehaviour
     private Vector3 huileVector;
     public float delayBeforeDestroy = 5f;
     private float timer;
+    private List<Collider> dedans = new List<Collider>();
 
     void Start()
     {
@@ -54,6 +56,7 @@ public class Huile : MonoBehaviour
 
     void OnTriggerEnter(Collider collision)
     {
+        dedans.Add(collision);
         PlayerMouvement movePlayerScript = null;
         // get the right script
         if (collision.tag == "Player")
@@ -93,6 +96,7 @@ public class Huile : MonoBehaviour
 
     void OnTriggerExit(Collider collision)
     {
+        dedans.Remove(collision);
         PlayerMouvement movePlayerScript = null;
         // get the right script
         if (collision.tag == "Player")
@@ -114,6 +118,18 @@ public class Huile : MonoBehaviour
                 if(movePlayerScript != null)
                     movePlayerScript.speed = initSpeed;
                 break;
+        }
+    }
+
+    /// <summary>
+    /// A puddle that goes ends no overlap, so it lets go of whoever still stands in it.
+    /// </summary>
+    void OnDestroy()
+    {
+        foreach (Collider collision in dedans.ToArray())
+        {
+            if (collision != null)
+                OnTriggerExit(collision);
         }
     }
 }

@@ -43,9 +43,8 @@ public class Joueur : MonoBehaviour
     {
         mouvementVector = Vector3.zero;
 
-        // Both axes are combined for x, and z doubles Vertical.
-        mouvementVector.x = Input.GetAxis("Horizontal") + Input.GetAxis("Vertical");
-        mouvementVector.z = Input.GetAxis("Vertical") + Input.GetAxis("Vertical");
+        mouvementVector.x = Input.GetAxis("Horizontal");
+        mouvementVector.z = Input.GetAxis("Vertical");
 
         transform.Translate(mouvementVector.normalized * speed * Time.deltaTime);
     }

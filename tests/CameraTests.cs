@@ -13,7 +13,7 @@ public class CameraTests
         Host.Press("Mouse0");
         Host.SetAxis("Mouse X", 1);
         Host.Frame(1 / 60f);
-        Assert.Equal("(20.00, 15.00, 0.00)", camera.transform.eulerAngles.ToString());
+        Assert.Equal("(30.00, 15.00, 0.00)", camera.transform.eulerAngles.ToString());
         Game.Wait(0.2f);
         Host.SetAxis("Mouse X", 0);
         Host.SetAxis("Mouse Y", -1);
@@ -46,7 +46,7 @@ public class CameraTests
         controller.StartAutoRotation(1, 1, 90, () => ended = true, () => halted = true);
         Game.Wait(1.1f);
         Assert.True(ended && !halted);
-        Assert.InRange(controller.transform.eulerAngles.y, 95, 105);
+        Assert.Equal(100, controller.transform.eulerAngles.y, 1);
         controller.StartAutoRotation(-1, 1, 90, () => ended = false, () => halted = true);
         Game.Wait(0.5f);
         Host.Press("Space");

@@ -21,8 +21,8 @@ public class EnemyTests
         Assert.Equal(new[] { possibleComportement.Rectiligne, possibleComportement.SuiviAleatoire, possibleComportement.SuiviDuHeros }, enemies.Select(e => e.comportementIA));
         Assert.All(enemies, e => Assert.True(Mathf.Abs(e.transform.position.x) <= 2 && e.transform.position.y == 0.6f && Mathf.Abs(e.transform.position.z) <= 2));
         Host.Frame(1 / 60f);
-        // They move on their own axes: unturned, the followers head for their goals.
-        enemies[1].transform.eulerAngles = enemies[2].transform.eulerAngles = Vector3.zero;
+        // The straight one moves on its own axes; turned or not, the followers head for their goals.
+        enemies[1].transform.eulerAngles = enemies[2].transform.eulerAngles = new Vector3(0, 180, 0);
         var before = enemies.Select(e => e.transform.position).ToArray();
         var goal = (Vector3)Play.Get(enemies[1], "but");
         var worm = GameController.Players[0].transform.position;

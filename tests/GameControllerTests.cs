@@ -26,7 +26,7 @@ public class GameControllerTests
         Assert.False(fade.gameObject.activeSelf);
     }
 
-    // Job 2, with a gamepad short until the second one joins.
+    // Job 2, with a gamepad short until the second one joins; gamepads 1 and 3 take a life bar each.
     [Fact]
     public void MenuShowsProjectionsThenEachGamepadJoinsAndTheLevelStarts()
     {
@@ -34,16 +34,17 @@ public class GameControllerTests
         Game.Click("TwoPlayerAndOgre");
         Assert.Equal(10, Play.Active<OgreProjection>().Length);
         Assert.True(Child("DetectControllersImage").activeSelf);
-        Host.SetAxis("VerticalJ2", -1);
+        Host.SetAxis("VerticalJ3", -1);
         Game.Wait(0.2f);
         Assert.Empty(GameController.Players);
-        Host.SetAxis("VerticalJ2", 0);
+        Host.SetAxis("VerticalJ3", 0);
         Host.SetAxis("HorizontalJ1", 1);
         Host.Frame(1 / 60f);
         Host.SetAxis("HorizontalJ1", 0);
         Host.Frame(1 / 60f);
-        Assert.Equal(new[] { "(1.00, 1.00, 1.00)", "(2.00, 1.00, 2.00)" }, GameController.Players.OrderBy(p => p.playerIndex).Select(p => p.transform.position.ToString()));
+        Assert.Equal(new[] { "(1.00, 1.00, 1.00)", "(3.00, 1.00, 3.00)" }, GameController.Players.OrderBy(p => p.playerIndex).Select(p => p.transform.position.ToString()));
         Assert.Equal(new[] { 3, 3 }, GameController.Players.Select(p => p.nbLifesLeft));
+        Assert.Equal(2, Play.Active<Transform>().Count(t => t.gameObject.name.StartsWith("LifeBar")));
         Assert.True(Child("ogre").activeSelf && Child("OgreSpecial1").activeSelf && Child("OgreSpecial2").activeSelf && Child("OgreSlammTable").activeSelf);
         Assert.True(GameController.Instance.OgreIsPlayer);
         Assert.False(Child("ChooseNbPlayerCanvas").activeSelf || Child("DetectControllersImage").activeSelf);

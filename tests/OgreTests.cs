@@ -16,6 +16,7 @@ public class OgreTests
     public void AiPausesThenStabsARandomSpotOrFollowsAWormAndStabsIt()
     {
         Play.Level("OnePlayer", 1);
+        UnityEngine.Random.InitState(18);
         var fork = Fork();
         var worm = GameController.Players[0];
         Assert.False(Play.Until(() => fork.ForkState != Fourchette.Etat.WaitForAttac, 4.5f));
@@ -94,8 +95,10 @@ public class OgreTests
         Play.Call(attaque, "Sel");
         Play.Call(attaque, "Sel");
         Assert.Equal(22, enemy.vitesse);
+        var late = Object.Instantiate(Game.Enemies[0], new Vector3(-2, 0.6f, 2), Quaternion.identity).GetComponent<Ennemi>();
         Game.Wait(1.6f);
         Assert.Equal(1, enemy.vitesse);
+        Assert.Equal(1, late.vitesse);
 
         var sauce = typeof(AttaqueOgre).GetNestedType("sauceType", System.Reflection.BindingFlags.NonPublic);
         foreach (var name in new[] { "huile", "soja", "piquante" })
@@ -121,9 +124,22 @@ public class OgreTests
         Assert.NotEqual(Fourchette.Etat.WaitForAttac, fork.ForkState);
         Assert.True(Play.Until(() => fork.ForkState == Fourchette.Etat.WaitForAttac, 10));
         Assert.Equal(5, Play.Get(fork, "nbMultipleAttack"));
+        Assert.False(Play.Until(() => fork.ForkState != Fourchette.Etat.WaitForAttac, 1));
         Play.Tap("Fire2");
         Assert.Contains("multipleAttack", log.ToString());
         Assert.Contains("attaque choisie", log.ToString());
+    }
+
+    // The AI hands a series of stabs a callback, which runs once the fifth stab is over.
+    [Fact]
+    public void AiSeriesOfStabsCallsBackWhenItEnds()
+    {
+        Play.Level("OnePlayer", 1);
+        var fork = Fork();
+        bool called = false;
+        fork.MultipleAttac(() => called = true);
+        Assert.True(Play.Until(() => called, 5));
+        Assert.Equal(5, Play.Get(fork, "nbMultipleAttack"));
     }
 
     [Fact]
@@ -139,7 +155,10 @@ public class OgreTests
         fork.MultipleAttac(null);
         Assert.Equal(Fourchette.Etat.ForkFalling, fork.ForkState);
         Assert.Equal(2, log.ToString().Split("ogre already attacking").Length - 1);
-        Assert.True(Play.Until(() => fork.ForkState == Fourchette.Etat.WaitForAttac, 3));
+        // Once lifting, the fork does not fall again.
+        Assert.True(Play.Until(() => fork.ForkState == Fourchette.Etat.LiftingFork, 1));
+        Assert.True(Play.Until(() => fork.ForkState != Fourchette.Etat.LiftingFork, 2));
+        Assert.Equal(Fourchette.Etat.WaitForAttac, fork.ForkState);
     }
 
     // After a hit the AI only seasons, once the pause is over.

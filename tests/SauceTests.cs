@@ -31,7 +31,9 @@ public class SauceTests
 
         var enemy = Object.FindObjectsOfType<Ennemi>().First();
         var spicy = Object.Instantiate(Game.Sauces[2], enemy.transform.position, Quaternion.identity);
+        Object.Instantiate(Game.Sauces[0], worm.transform.position, Quaternion.identity);
         Host.Frame(1 / 60f);
+        Assert.True(worm.isSliding);
         Assert.Equal(2, enemy.vitesse);
         Assert.Equal(2, enemy.dureeFlamme);
         for (int i = 1; i < 299; i++)
@@ -42,6 +44,8 @@ public class SauceTests
         Assert.True(spicy);
         Host.Frame(1 / 60f);
         Assert.False(spicy);
+        // A puddle that goes lets go of the worm still in it.
+        Assert.False(worm.isSliding);
     }
 
     // Job 13 rests on this: soy slows the enemies, which every script tags "Ennemi".

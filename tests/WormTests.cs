@@ -55,6 +55,11 @@ public class WormTests
         Game.Wait(0.1f);
         Assert.True(joueur.transform.position.x > 9);
         Assert.True(worm.transform.position.x > 9);
+        Host.SetAxis("Horizontal", 0);
+        Host.SetAxis("Vertical", 1);
+        var start = joueur.transform.position;
+        Game.Wait(0.5f);
+        Assert.Equal((start + new Vector3(0, 0, 5)).ToString(), joueur.transform.position.ToString());
     }
 
     // Job 6, and a worm with no life left loses no more.

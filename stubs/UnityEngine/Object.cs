@@ -153,6 +153,8 @@ namespace UnityEngine
         internal bool awoken, started;
 
         public void StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
+
+        public void StopAllCoroutines() => Host.StopCoroutines(this);
     }
 
     [AttributeUsage(AttributeTargets.Field)]
