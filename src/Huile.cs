@@ -35,11 +35,9 @@ public class Huile : MonoBehaviour
     {
         Spread();
 
-        // Counts frames, not seconds, so the lifetime is delayBeforeDestroy seconds only at 60
-        // frames a second, e.g. 5 gives 300 frames.
-        timer++;
+        timer += Time.deltaTime;
 
-        if (timer >= delayBeforeDestroy * 60)
+        if (timer >= delayBeforeDestroy)
         {
             Destroy(gameObject);
         }
