@@ -3,7 +3,7 @@ using Xunit;
 
 public class CameraTests
 {
-    // Job 18: mouse drag and the right stick turn the camera within its clamps, the wheel zooms
+    // Mouse drag and the right stick turn the camera within its clamps, the wheel zooms
     // within 50 to 120, and an axis inverts.
     [Fact]
     public void DragAndStickTurnTheCameraWithinItsClampsAndTheWheelZooms()

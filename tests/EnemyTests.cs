@@ -8,7 +8,6 @@ public class EnemyTests
 
     static float Turn(Ennemi enemy, float yaw) => (enemy.transform.eulerAngles.y - yaw + 360) % 360;
 
-    // Job 14.
     [Fact]
     public void EnemiesSpawnInTheSquareAndGoStraightToRandomGoalsOrAfterTheHero()
     {

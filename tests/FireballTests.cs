@@ -5,7 +5,7 @@ using Xunit;
 
 public class FireballTests
 {
-    // Job 15: a fireball flies along its own x axis at 10 a second and is gone after 5 s.
+    // A fireball flies along its own x axis at 10 a second and is gone after 5 s.
     [Fact]
     public void FliesAlongItsXAxisThenGoes()
     {

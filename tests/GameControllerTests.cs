@@ -10,7 +10,7 @@ public class GameControllerTests
 
     static List<GameObject> Candles() => (List<GameObject>)Play.Get(Play.Active<CandleTimer>().Single(), "candleStates");
 
-    // Job 1; the key stays held, so the fade asked for on every frame is refused while one runs.
+    // The key stays held, so the fade asked for on every frame is refused while one runs.
     [Fact]
     public void AnyKeyFadesOutHidesTheStartScreenAndFadesIn()
     {
@@ -26,7 +26,7 @@ public class GameControllerTests
         Assert.False(fade.gameObject.activeSelf);
     }
 
-    // Job 2, with a gamepad short until the second one joins; gamepads 1 and 3 take a life bar each.
+    // A gamepad is short until the second one joins; gamepads 1 and 3 take a life bar each.
     [Fact]
     public void MenuShowsProjectionsThenEachGamepadJoinsAndTheLevelStarts()
     {
@@ -52,7 +52,7 @@ public class GameControllerTests
         Assert.Single(Play.Active<CandleTimer>());
     }
 
-    // Job 3: the level's DebugMode makes the controller once, and debug starts one worm.
+    // The level's DebugMode makes the controller once, and debug starts one worm.
     [Fact]
     public void DebugModeMakesTheControllerAndStartsOneWorm()
     {
@@ -67,7 +67,6 @@ public class GameControllerTests
         Assert.Single(Play.Active<GameController>());
     }
 
-    // Job 8.
     [Fact]
     public void GameOverShowsThenAKeyAfterTwoSecondsReloadsTheLevel()
     {
@@ -88,7 +87,6 @@ public class GameControllerTests
         Assert.False(Child("gameOverScrren").activeSelf);
     }
 
-    // Job 16.
     [Fact]
     public void CandlesBurnThenTheClocheComesDownAndTheNextLevelLoads()
     {
@@ -124,7 +122,6 @@ public class GameControllerTests
         Assert.True(timer);
     }
 
-    // Job 19.
     [Fact]
     public void TheControllerAndItsWormsLiveOnAcrossLevelLoads()
     {

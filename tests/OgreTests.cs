@@ -11,7 +11,7 @@ public class OgreTests
 
     static Transform Hand() => (Transform)Play.Get(Fork(), "RightHAnd");
 
-    // Job 9, with the seed's draws: a random stab, then a 3 s follow of the moving worm that stabs it.
+    // With the seed's draws: a random stab, then a 3 s follow of the moving worm that stabs it.
     [Fact]
     public void AiPausesThenStabsARandomSpotOrFollowsAWormAndStabsIt()
     {
@@ -53,7 +53,7 @@ public class OgreTests
 
     static int Fresh() => Play.Active<OgreProjection>().Count(p => p.GetComponent<CanvasRenderer>().GetAlpha() > 0.99f);
 
-    // Job 10, stabbing where the player holds the fork.
+    // Stabbing where the player holds the fork.
     [Fact]
     public void ForkSkewersFoodAndEnemiesAndRemovesTheWorm()
     {
@@ -82,7 +82,7 @@ public class OgreTests
         Assert.True(GameController.gameOver);
     }
 
-    // Job 11, and an effect still on is refused.
+    // An effect still on is refused.
     [Fact]
     public void SpecialAttacksSpeedTheEnemiesOnceAndPourSauces()
     {
@@ -109,7 +109,7 @@ public class OgreTests
         Assert.All(Play.Active<Huile>(), h => Assert.True(Math.Abs(h.transform.position.x) <= 1 && h.transform.position.y == 0.2f && Math.Abs(h.transform.position.z) <= 1));
     }
 
-    // Job 12; AttaqueOgre and Ogre both steer the fork, each at forkMoveSpeed.
+    // AttaqueOgre and Ogre both steer the fork, each at forkMoveSpeed.
     [Fact]
     public void PlayerMovesTheForkStabsFiveTimesAndDrawsASpecialAttack()
     {
@@ -176,7 +176,7 @@ public class OgreTests
         Assert.Equal("None", Play.Get(fork, "attackTypeChosen").ToString());
     }
 
-    // Jobs 11 and 12 rest on this: the effects wear off whoever runs the ogre.
+    // The effects wear off whoever runs the ogre.
     [Fact]
     public void PlayerOgresPepperFlashesAndSaltWearsOff()
     {

@@ -4,7 +4,6 @@ using Xunit;
 
 public class ProjectionTests
 {
-    // Job 17.
     [Fact]
     public void ProjectionsShowOnRandomRectanglesFadeOutAndAreReused()
     {

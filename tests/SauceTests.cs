@@ -4,7 +4,6 @@ using Xunit;
 
 public class SauceTests
 {
-    // Job 13.
     [Fact]
     public void PuddlesActOnWhatEntersUntilItLeavesSpreadAndGo()
     {
@@ -48,7 +47,7 @@ public class SauceTests
         Assert.False(worm.isSliding);
     }
 
-    // Job 13 rests on this: soy slows the enemies, which every script tags "Ennemi".
+    // Soy slows the enemies, which every script tags "Ennemi".
     [Fact]
     public void SoySlowsAnEnemyThatEntersIt()
     {

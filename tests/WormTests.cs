@@ -5,7 +5,7 @@ using Xunit;
 
 public class WormTests
 {
-    // Job 4: the stick moves the worm and turns its model; A dashes only after the cooldown.
+    // The stick moves the worm and turns its model; A dashes only after the cooldown.
     [Fact]
     public void StickMovesTheWormAndAAfterTheCooldownDashes()
     {
@@ -31,7 +31,6 @@ public class WormTests
         Assert.True(worm.transform.position.x < x - 4);
     }
 
-    // Job 5.
     [Fact]
     public void KeyboardWormsMoveOnTheArrowsAndDashOnTheirButton()
     {
@@ -62,7 +61,7 @@ public class WormTests
         Assert.Equal((start + new Vector3(0, 0, 5)).ToString(), joueur.transform.position.ToString());
     }
 
-    // Job 6, and a worm with no life left loses no more.
+    // A worm with no life left loses no more.
     [Fact]
     public void AnEnemyTakesALifeAndTurnsBackButADashingWormKnocksItAside()
     {
@@ -97,7 +96,6 @@ public class WormTests
         Assert.All(lifes, l => Assert.False(l.activeSelf));
     }
 
-    // Job 7.
     [Fact]
     public void AWormBelowMinusTenGoesAndTheLastOneEndsTheGame()
     {
