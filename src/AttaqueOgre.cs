@@ -162,10 +162,10 @@ public class AttaqueOgre : MonoBehaviour {
             frameIndependantDelta = _delta * Time.deltaTime;
 
             // pour bouger la fourchette
-            Vector3 pos = new Vector3(InputController.OgreKeyboardLeftRight(), 0, InputController.OgreKeyboardUpDown());
+            Vector3 dir = new Vector3(InputController.OgreKeyboardLeftRight(), 0, InputController.OgreKeyboardUpDown());
 
 
-            fourchetteScript.MoveFork2(pos);
+            fourchetteScript.MoveFork2(dir);
 
 
             if (fourchetteScript.ForkState == Fourchette.Etat.WaitForAttac)

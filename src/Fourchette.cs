@@ -325,8 +325,8 @@ public class Fourchette : MonoBehaviour
                             // Each follow-up lands within plus or minus multipleattackRange (1) of
                             // the last spot on x and z, e.g. x 3 gives 2 to 4.
                             var x = FourchettePosition.x + UnityEngine.Random.Range(-multipleattackRange, multipleattackRange);
-                            var y = FourchettePosition.z + UnityEngine.Random.Range(-multipleattackRange, multipleattackRange);
-                            MoveFork(x, y);
+                            var z = FourchettePosition.z + UnityEngine.Random.Range(-multipleattackRange, multipleattackRange);
+                            MoveFork(x, z);
                         }
                         etatEnum = Etat.Attac;
                     }

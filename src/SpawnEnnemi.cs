@@ -35,9 +35,9 @@ public class SpawnEnnemi : MonoBehaviour {
                 // Picks a point in a square of half-width rayonDeLaZoneDeSpawn, e.g. 10 gives x
                 // and z in [-10, 10], at fixed height 0.6.
                 float x = Random.Range(-rayonDeLaZoneDeSpawn*100, rayonDeLaZoneDeSpawn*100);
-                float y = Random.Range(-rayonDeLaZoneDeSpawn*100, rayonDeLaZoneDeSpawn*100);
-                GameObject rand = Instantiate(ennemi);
-                rand.transform.position = new Vector3(x / 100 , 0.6f  , y / 100);
+                float z = Random.Range(-rayonDeLaZoneDeSpawn*100, rayonDeLaZoneDeSpawn*100);
+                GameObject nouvelEnnemi = Instantiate(ennemi);
+                nouvelEnnemi.transform.position = new Vector3(x / 100 , 0.6f  , z / 100);
             }
             indiceDansTableau += 1;
         }
