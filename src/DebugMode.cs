@@ -17,7 +17,7 @@ public class DebugMode : MonoBehaviour
         // scene again does not duplicate it.
         if (!FindObjectOfType<GameController>())
         {
-            GameObject superDaddy = Instantiate(superDaddyPrefab);
+            Instantiate(superDaddyPrefab);
         }
 
 

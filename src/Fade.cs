@@ -1,4 +1,3 @@
-using System.Diagnostics;
 using System;
 using UnityEngine;
 
@@ -89,7 +88,6 @@ public class Fade : MonoBehaviour {
 
     public void FadeOutFadeIn( float fadeOutDuration, float fadeInDuration, Action inBetweenAction )
     {
-        Stopwatch stopWatch = Stopwatch.StartNew();
         // Nothing in this method sets this back to true.
         IsFadeOutComplete = false;
         SimpleFade( fadeOutDuration, 0.0f, 1.0f, false, () =>
